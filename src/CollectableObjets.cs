@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the level's coin container; GameManager counts its children.
+/// </summary>
+public class CollectableObjets : MonoBehaviour {
+}
