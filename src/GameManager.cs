@@ -248,6 +248,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
         if (status == "Win"){
             if (ALRORIOSingleton<AdManager>.I.IsInterstitialOnWin()){
+                StartCoroutine(showInterstitialDelayed());
             }
             MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Win " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString());
             // Order matters. Stars come first because SetGameScore pays out newStarsForThisLevel.
@@ -259,6 +260,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
         }
         else if (status == "Fail"){
             if (ALRORIOSingleton<AdManager>.I.IsInterstitialOnFailed()){
+                StartCoroutine(showInterstitialDelayed());
             }
             MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Fail " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString());
         }
@@ -376,16 +378,13 @@ public class GameManager : ALRORIOSingleton<GameManager> {
     }
 
     public void setNewStarsScore(int newStarsForThisLevel) {
-        var currentSceneIndex = PlayerPrefs.GetString("SceneIndex");
+        var currentSceneIndex = ALRORIOSingleton<SimulatorManager>.I.currentLevelName;
         PlayerPrefs.SetInt(currentSceneIndex + "_currentLevelStars", newStarsForThisLevel);
     }
 
 
-    /// <summary>
-    /// The key prefix comes from the SceneIndex string, not currentLevelName.
-    /// </summary>
     public void setNewStarsTime(int newStarsForThisLevel) {
-        var currentSceneIndex = PlayerPrefs.GetString("SceneIndex");
+        var currentSceneIndex = ALRORIOSingleton<SimulatorManager>.I.currentLevelName;
         PlayerPrefs.SetInt(currentSceneIndex + "_currentLevelStars", newStarsForThisLevel);
     }
 }
