@@ -16,7 +16,7 @@ public class CargoObject : MonoBehaviour
     /// </summary>
     void OnCollisionEnter (Collision col)
     {
-        if (col.gameObject.tag == "MapFloor" && !inDumpBounds)
+        if (col.gameObject.tag == "MapFloor" && !inDumpBounds && enabled)
         {
             ALRORIOSingleton<GameManager>.I.currentCargoObjects--;
             ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<PlayerHandler>().cargoDropPenalty();
@@ -25,7 +25,7 @@ public class CargoObject : MonoBehaviour
         }    
     }
 
-    void onCollisionExit (Collision col)
+    void OnCollisionExit (Collision col)
     {
         if (col.gameObject.tag == "ParkingSpot")
         {

@@ -80,6 +80,11 @@ public class GoalTests : SceneTest
         level.cargo[0].transform.position = new Vector3(5, 0.4f, 0);
         level.cargo[1].transform.position = new Vector3(8, 0.4f, 0);
         Engine.Step(0.1f);
+        // A bounce before it freezes is not lost again.
+        level.cargo[0].transform.position = new Vector3(5, 2, 0);
+        Engine.Step(0.1f);
+        level.cargo[0].transform.position = new Vector3(5, 0.4f, 0);
+        Engine.Step(0.1f);
 
         Assert.Equal(1, level.manager.currentCargoObjects);
         Assert.Equal(250, level.manager.currentLevelScore);
