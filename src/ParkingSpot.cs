@@ -132,9 +132,9 @@ public class ParkingSpot : MonoBehaviour
 		    }
 		    Debug.Log("OnTriggerEnter with " + col.gameObject.name);
 	    }
-	    else
+	    else if (col.gameObject.tag == "Chasis")
 	    {
-		    // Any collider sets this; OnTriggerStay corrects it for the chassis.
+		    // OnTriggerStay corrects this while the chassis is only partly inside.
 		    playerInBounds = true;
 		    timerText.gameObject.SetActive(true);
 	    }
@@ -153,6 +153,8 @@ public class ParkingSpot : MonoBehaviour
 	    		col.gameObject.GetComponent<CargoObject>().changeDumpState(false);
 		    	col.gameObject.tag = dumpObjectTag;
 				objectsInBounds -= 1;
+				// Too few inside stops the countdown; it starts again from the full time.
+				if (objectsInBounds < minObjectsForUI) timer = timerLimit;
 			    col.gameObject.GetComponent<CargoObject>().hitOnce = false;
 
 		    }

@@ -18,6 +18,11 @@ public class GoalTests : SceneTest
         });
         var timer = level.manager.parkingTimerLabel;
 
+        // Cargo in the spot without the truck is not parking.
+        level.cargo[0].transform.position = new Vector3(20, 1, 3);
+        Run(1);
+        Assert.False(timer.gameObject.activeSelf);
+
         ParkAt(level, 17);
         Run(3);
         Assert.False(timer.gameObject.activeSelf);
