@@ -50,10 +50,10 @@ public class CargoObject : MonoBehaviour
     }
 
     /// <summary>
-    /// While kef is true, floor contact costs nothing.
+    /// While inBounds is true, floor contact costs nothing.
     /// </summary>
-    public void changeDumpState(bool kef)
+    public void changeDumpState(bool inBounds)
     {
-        inDumpBounds = kef;
+        inDumpBounds = inBounds;
     }
 }
