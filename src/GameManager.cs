@@ -82,15 +82,15 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
         // A missing key reads as 0 stars.
         currentStarsForThisLevel = PlayerPrefs.GetInt(ALRORIOSingleton<SimulatorManager>.I.currentLevelName + "_currentLevelStars");
-        var starScore = PlayerPrefs.GetString("starTimesData_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
+        var starTimes = PlayerPrefs.GetString("starTimesData_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
 
 		// The stored value must be three comma-separated integers. An empty string gives zeros;
 		// fewer fields or non-numbers throw.
-		if (starScore != string.Empty){
-			string[] starScoreDatas = starScore.Split(',');
-			oneStarTime = int.Parse(starScoreDatas[0]);
-			twoStarsTime = int.Parse(starScoreDatas[1]);
-			threeStarsTime = int.Parse(starScoreDatas[2]);
+		if (starTimes != string.Empty){
+			string[] starTimesDatas = starTimes.Split(',');
+			oneStarTime = int.Parse(starTimesDatas[0]);
+			twoStarsTime = int.Parse(starTimesDatas[1]);
+			threeStarsTime = int.Parse(starTimesDatas[2]);
 		}else{
 			oneStarTime = 0;
 			twoStarsTime = 0;
@@ -190,9 +190,8 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
     public void DeductCoins() {
         totalCoinObjects--;
-        var currentCollectedCoins = 0;
         // Collected is level total minus remaining: 10 in level, 7 left shows "3 / 10".
-        currentCollectedCoins = totalCoinObjectsInLevel - totalCoinObjects;
+        var currentCollectedCoins = totalCoinObjectsInLevel - totalCoinObjects;
         MenuHandlerGameplay.Instance.coinsNumberLabel.text = currentCollectedCoins + " / " + totalCoinObjectsInLevel.ToString();
         // Keeps the remaining count from going below zero, so every later call still sees zero and
         // ends the game again.
@@ -207,8 +206,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
     public void DeductRings() {
         totalRingObjects--;
-        var currentPassedRings = 0;
-        currentPassedRings = totalRingObjectsInLevel - totalRingObjects;
+        var currentPassedRings = totalRingObjectsInLevel - totalRingObjects;
         MenuHandlerGameplay.Instance.ringsNumberLabel.text = currentPassedRings + " / " + totalRingObjectsInLevel.ToString();
         if (totalRingObjects <= 0) {
             totalRingObjects = 0;
@@ -225,14 +223,12 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
 
     public Vector3 getCurrentPlayerTransformPosition(GameObject player) {
-        var playerPosition = player.transform.position;
-        return playerPosition;
+        return player.transform.position;
     }
 
 
     public Quaternion getCurrentPlayerTransformRotation(GameObject player) {
-        var playerRotation = player.transform.rotation;
-        return playerRotation;
+        return player.transform.rotation;
     }
 
     #region EndGame
@@ -250,7 +246,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
             if (ALRORIOSingleton<AdManager>.I.IsInterstitialOnWin()){
                 StartCoroutine(showInterstitialDelayed());
             }
-            MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Win " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString());
+            MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Win " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
             // Order matters. Stars come first because SetGameScore pays out newStarsForThisLevel.
             // SetUnlockedLevelCount comes last because it sets passOnce_, which SetGameScore
             // checks.
@@ -262,7 +258,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
             if (ALRORIOSingleton<AdManager>.I.IsInterstitialOnFailed()){
                 StartCoroutine(showInterstitialDelayed());
             }
-            MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Fail " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString());
+            MenuHandlerGameplay.Instance.analytics.LogScreenView("Game Fail " + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
         }
         StartCoroutine(EndGameDelayed(status));
     } 
@@ -378,13 +374,11 @@ public class GameManager : ALRORIOSingleton<GameManager> {
     }
 
     public void setNewStarsScore(int newStarsForThisLevel) {
-        var currentSceneIndex = ALRORIOSingleton<SimulatorManager>.I.currentLevelName;
-        PlayerPrefs.SetInt(currentSceneIndex + "_currentLevelStars", newStarsForThisLevel);
+        PlayerPrefs.SetInt(ALRORIOSingleton<SimulatorManager>.I.currentLevelName + "_currentLevelStars", newStarsForThisLevel);
     }
 
 
     public void setNewStarsTime(int newStarsForThisLevel) {
-        var currentSceneIndex = ALRORIOSingleton<SimulatorManager>.I.currentLevelName;
-        PlayerPrefs.SetInt(currentSceneIndex + "_currentLevelStars", newStarsForThisLevel);
+        PlayerPrefs.SetInt(ALRORIOSingleton<SimulatorManager>.I.currentLevelName + "_currentLevelStars", newStarsForThisLevel);
     }
 }
