@@ -14,7 +14,7 @@ public class LevelHowTO : ALRORIOSingleton<LevelHowTO> {
         var lastClickedLevelName = PlayerPrefs.GetString("SelectedLevelGameObjectName");
         // The saved name must contain a space; the second word is the scene object's name.
         var splits = lastClickedLevelName.Split(' ');
-        var tempObj = GameObject.Find(splits[1].ToString());
+        var tempObj = GameObject.Find(splits[1]);
         var sm = tempObj.GetComponent<StarsManager>();
 
         var goalText = "Reach the end of level!\n\r\n\r";

@@ -115,7 +115,7 @@ public class ParkingSpot : MonoBehaviour
 	    {
 		    enteredEnd = true;
 		    //End level for race mode
-		    var audios = FindObjectsOfType(typeof (AudioSource)) as AudioSource[];
+		    var audios = FindObjectsOfType<AudioSource>();
 		    foreach (var audio in audios)
 		    {
 			    if (audio.GetComponent<Soundtracks>() == null)
@@ -125,7 +125,7 @@ public class ParkingSpot : MonoBehaviour
 		    }
 		    ALRORIOSingleton<GameManager>.I.endOfLevelSound.GetComponent<AudioSource>().enabled = true;
 		    ALRORIOSingleton<GameManager>.I.endOfLevelSound.Play();
-		    var rbs = FindObjectsOfType(typeof (Rigidbody)) as Rigidbody[];
+		    var rbs = FindObjectsOfType<Rigidbody>();
 		    foreach (var rb in rbs)
 		    {
 			    rb.isKinematic = true;

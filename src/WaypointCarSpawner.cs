@@ -22,7 +22,7 @@ public class WaypointCarSpawner : MonoBehaviour {
         // The integer upper bound is exclusive, so every car prefab can be picked.
         int waypointCarIndex = Random.Range(0, waypointCars.Length);
 
-        GameObject waypointCar = (GameObject)Instantiate (waypointCars [waypointCarIndex], spawnPoint.transform.position, spawnPoint.transform.rotation);
+        GameObject waypointCar = Instantiate (waypointCars [waypointCarIndex], spawnPoint.transform.position, spawnPoint.transform.rotation);
         waypointCar.GetComponent<s_Waypoints> ().speedLimit = Random.Range(4f,6f);
         waypointCar.GetComponent<s_Waypoints>().destroyAtEnd = true;
 
